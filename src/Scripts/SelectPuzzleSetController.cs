@@ -370,6 +370,8 @@ public class SelectPuzzleSetController : MonoBehaviour {
 
 	public void PushedLeaderBoard()
 	{
+		SoundManager.Instance.PlaySE(0);
+		Social.ShowLeaderboardUI();
 	}
 
 	public void PushedSortOld()

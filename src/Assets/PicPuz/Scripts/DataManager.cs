@@ -1019,6 +1019,9 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 	{
 		if (isSocialSuccess == true) {
             int iTotalScore = TotalScore();
+            Social.ReportScore(iTotalScore, leaderboardID, (bool success) => {
+                Debug.Log("ReportScore:" + success);
+            });
 		}
 	}
 	

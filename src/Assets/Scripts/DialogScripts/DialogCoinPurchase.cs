@@ -39,10 +39,14 @@ public class DialogCoinPurchase : MonoBehaviour
     void OnEnable()
     {
         tweenFrame.PlayForward();
+        InAppBilling.purchaseCancelledEvent += purchaseCancelled;
+        InAppBilling.purchaseFailedEvent += purchaseFailed;
     }
 
     void OnDisable()
     {
+        InAppBilling.purchaseCancelledEvent -= purchaseCancelled;
+        InAppBilling.purchaseFailedEvent -= purchaseFailed;
     }
 
     // Use this for initialization
@@ -184,6 +188,7 @@ public class DialogCoinPurchase : MonoBehaviour
         EnableDisableButtons(false);
         btnClose.isEnabled = false;
         lblLoading.gameObject.SetActive(true);
+        InAppBilling.PurchaseProduct(sID);
     }
 
     // ユーザがキャンセルした場合に実行される。
@@ -208,5 +213,6 @@ public class DialogCoinPurchase : MonoBehaviour
     // Adsのリストア処理ボタンを押したら
     private void RestoreAdsFree()
     {
+        InAppBilling.RestoreCompletedTransactions();
     }
 }
