@@ -346,7 +346,7 @@ namespace UnityEngine
 		{
 			for (Type t = src.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType) {
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					bool isSerialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), true);
+					bool isSerialized = (f.IsPublic && (f.Attributes & FieldAttributes.NotSerialized) == 0) || f.IsDefined(typeof(SerializeField), true);
 					if (!isSerialized || f.IsInitOnly) continue;
 					if (CopyValue(f.GetValue(src), map, out object v)) f.SetValue(dst, v);
 				}
@@ -383,7 +383,7 @@ namespace UnityEngine
 				copy = n;
 				return true;
 			}
-			if (t.IsSerializable && t.Assembly != typeof(object).Assembly) {
+			if ((t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly != typeof(object).Assembly) {
 				copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 				CopyFields(value, copy, map);
 				return true;
