@@ -78,16 +78,11 @@ public class EventDelegate
 	[SerializeField] string mMethodName;
 	Callback mCallback; // only for a callback whose Target is not a MonoBehaviour (not copied by Instantiate)
 
-	public EventDelegate() { }
-
 	public EventDelegate(MonoBehaviour target, string methodName)
 	{
 		mTarget = target;
 		mMethodName = methodName;
 	}
-
-	public MonoBehaviour target { get { return mTarget; } }
-	public string methodName { get { return mMethodName; } }
 
 	public void Execute()
 	{

@@ -17,11 +17,10 @@ namespace NendUnityPlugin.AD
 
 	public class NendAdBanner : NendAd
 	{
-		public string spotId;
 
 		public override void Show()
 		{
-			Engine.Print("[Ad] Nend banner show (spot " + (string.IsNullOrEmpty(spotId) ? gameObject.name : spotId) + ")");
+			Engine.Print("[Ad] Nend banner show (spot " + gameObject.name + ")");
 		}
 	}
 

@@ -128,8 +128,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return tf; } }
 
-		public GameObject gameObject { get { return this; } }
-
 		public bool activeSelf { get { return bActiveSelf; } }
 
 		public bool activeInHierarchy
@@ -275,12 +273,6 @@ namespace UnityEngine
 		{
 			get { return Quaternion.Euler(v3Euler); }
 			set { v3Euler = value.eulerAngles; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return localRotation; }
-			set { localRotation = value; }
 		}
 
 		static float Repeat360(float f)

@@ -110,8 +110,6 @@ namespace UnityEngine
 			if (writer != null) writer.WriteLine(message);
 		}
 
-		public static void LogWarning(object message) { Log("Warning: " + message); }
-
 		public static void LogError(object message)
 		{
 			Log("Error: " + message);
@@ -164,9 +162,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 
@@ -191,8 +187,6 @@ namespace UnityEngine
 		}
 
 		public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
-
-		public bool isDone { get { return true; } }
 	}
 
 	public static class Resources
@@ -209,11 +203,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Texture : Object
-	{
-		public int width;
-		public int height;
-	}
+	public class Texture : Object { }
 
 	public class Texture2D : Texture
 	{
@@ -221,11 +211,7 @@ namespace UnityEngine
 
 		public Texture2D() { }
 
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 
 		public bool LoadImage(byte[] data)
 		{

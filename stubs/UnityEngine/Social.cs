@@ -9,7 +9,6 @@ namespace UnityEngine.SocialPlatforms
 	public interface ILocalUser
 	{
 		void Authenticate(Action<bool> callback);
-		bool authenticated { get; }
 	}
 }
 
@@ -19,17 +18,9 @@ namespace UnityEngine
 	{
 		class LocalUser : SocialPlatforms.ILocalUser
 		{
-			bool isAuthenticated;
-
 			public void Authenticate(Action<bool> callback)
 			{
-				isAuthenticated = true;
 				Engine.Call(() => callback(true));
-			}
-
-			public bool authenticated
-			{
-				get { return isAuthenticated; }
 			}
 		}
 
