@@ -66,6 +66,7 @@ public class SelectTests
 		Assert.Equal("Day 1", Label("lblDay"));
 		Assert.Equal("1", Label("lblNumCoin"));
 		Assert.Equal("5", Label("lblNumCoinNext"));
+		PicPuzHost.Commands.Execute("click BonusCloseButton");
 		World.Do("click BonusCloseButton");
 		Assert.Null(World.Find("objDialogLoginBonus"));
 		Assert.Equal("6", Label("lblCoin"));

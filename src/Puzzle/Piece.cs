@@ -178,6 +178,7 @@ public class Piece : MonoBehaviour {
 			PuzzleController.isPiecePressed = true;
 			UpOrResetPieceDepth(true);
 			v3BackPosition = transform.localPosition;
+			v3DiffCenter = Vector3.zero;
 			isPressed = true;
 			
 			v3PressPos = UICamera.currentCamera.ScreenPointToRay(UICamera.lastTouchPosition).origin;

@@ -34,7 +34,9 @@ public class ButtonThumb : MonoBehaviour {
 				textureThumb.mainTexture = tx;
 			}else{
 				Debug.Log(www.error);
+				Destroy(tx);
 			}
+			www.Dispose();
 		}
 	}
 

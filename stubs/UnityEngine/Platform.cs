@@ -170,7 +170,7 @@ namespace UnityEngine
 	}
 
 	// WWW reads $UNITY_WWW_ROOT/HOST/PATH and is finished at once.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		public readonly byte[] bytes;
 		public readonly string error;
@@ -187,6 +187,9 @@ namespace UnityEngine
 		}
 
 		public string text { get { return bytes == null ? string.Empty : Encoding.UTF8.GetString(bytes); } }
+
+		// The download is read whole at once; there is nothing to release.
+		public void Dispose() { }
 	}
 
 	public static class Resources

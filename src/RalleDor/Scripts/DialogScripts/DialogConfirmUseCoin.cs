@@ -64,6 +64,7 @@ public class DialogConfirmUseCoin : MonoBehaviour
     public void PushedOKButton()
     {
         SoundManager.Instance.PlaySE(0);
+        btnOK.isEnabled = false;
         tweenFrame.PlayReverse();
         objCallbackTarget.SendMessage(sOKMethodName);
     }

@@ -14,6 +14,7 @@ public class DialogMessageForLoginBonus : MonoBehaviour
     public UILabel lblButtonCaption;
 
     private bool isShown;
+    private bool isClosing;
     private int iNumCoin;
 
     void OnEnable()
@@ -57,6 +58,8 @@ public class DialogMessageForLoginBonus : MonoBehaviour
 
     public void PushedCloseButton()
     {
+        if (isClosing) return;
+        isClosing = true;
         SingletonMonoBehaviour<DataManager>.Instance.GotLoginBonus();
         if (0 < iNumCoin)
         {
