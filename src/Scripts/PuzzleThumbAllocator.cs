@@ -43,7 +43,7 @@ public class PuzzleThumbAllocator : MonoBehaviour {
 		int intervalY = 0;
 		int lineNum = 0;
 		int colNum = 0;
-		int colNumBefore = 0;
+		int lineNumBefore = 0;
 		int anchorX = 0;
 		int anchorY = 0;
 
@@ -62,8 +62,8 @@ public class PuzzleThumbAllocator : MonoBehaviour {
 				// 画像の大きさ
 				sizeX = thumbSprite.width;
 				sizeY = thumbSprite.height;
-				halfSizeX = (int)sizeX / 2;
-				halfSizeY = (int)sizeY / 2;
+				halfSizeX = sizeX / 2;
+				halfSizeY = sizeY / 2;
 				// 隙間
 				intervalX = (widgetContainer.width - (sizeX * totalCol)) / (totalCol + 1);
 				intervalY = sizeY / 3;
@@ -79,15 +79,15 @@ public class PuzzleThumbAllocator : MonoBehaviour {
 			// colNum マス目番号
 			colNum = i % totalCol;
 			// lineNum 行番号
-			colNumBefore = lineNum;
+			lineNumBefore = lineNum;
 			lineNum = i / totalCol;
 
-            PuzzleInfo objSetInfo = dm.GetPuzzleInfo(i);
+            PuzzleInfo objPuzzleInfo = dm.GetPuzzleInfo(i);
 
             if (lineNum == 0) {
-                dm.UnlockPuzzle(dm.sSetID, objSetInfo.id);
+                dm.UnlockPuzzle(dm.sSetID, objPuzzleInfo.id);
             } else {
-                if (lineNum != colNumBefore) {
+                if (lineNum != lineNumBefore) {
                     lineJustBefore = (0 < starsBefore);
                     starsBefore = 0;
                 }
@@ -100,11 +100,11 @@ public class PuzzleThumbAllocator : MonoBehaviour {
 			objThumb.transform.localPosition = vecLocalPosition;
 
 			ButtonThumb thumbScr = objThumb.GetComponent<ButtonThumb>();
-			StartCoroutine(thumbScr.LoadPuzzleThumbImage(dm.sSetID, objSetInfo.id, objSetInfo.puzzleFileVersion));
+			StartCoroutine(thumbScr.LoadPuzzleThumbImage(dm.sSetID, objPuzzleInfo.id, objPuzzleInfo.puzzleFileVersion));
 
             // 1：1：1のピース表示
-            int iScore = dm.ScoreInPuzzle(objSetInfo.setId, objSetInfo.id);
-			int numOfStars = dm.NumOfStarsInPuzzle(objSetInfo.setId, objSetInfo.id);
+            int iScore = dm.ScoreInPuzzle(objPuzzleInfo.setId, objPuzzleInfo.id);
+			int numOfStars = dm.NumOfStarsInPuzzle(objPuzzleInfo.setId, objPuzzleInfo.id);
 			starsBefore += numOfStars;
 
             Debug.Log("#" + (i + 1) + " iScore:" + iScore);
@@ -113,16 +113,16 @@ public class PuzzleThumbAllocator : MonoBehaviour {
             // ロックの解除表示
             // 前の段に１ピースでも獲得していたらロック解除
             // 保存してある値
-            if (lineJustBefore)	dm.UnlockPuzzle(dm.sSetID, objSetInfo.id);
+            if (lineJustBefore)	dm.UnlockPuzzle(dm.sSetID, objPuzzleInfo.id);
 
             UIButton button = objThumb.GetComponent<UIButton>();
-            bool isOpen = dm.IsOpenInPuzzle(dm.sSetID, objSetInfo.id);
+            bool isOpen = dm.IsOpenInPuzzle(dm.sSetID, objPuzzleInfo.id);
             if (dm.isTestMode)  isOpen = true;
 
             button.isEnabled = isOpen;
 
             thumbScr.SetLock(!isOpen);
-			thumbScr.SetColIcon(objSetInfo.numOfColumn, 0 == numOfStars);
+			thumbScr.SetColIcon(objPuzzleInfo.numOfColumn, 0 == numOfStars);
 		}
         dm.SaveScoreData();
 	}
