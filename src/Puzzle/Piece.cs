@@ -24,12 +24,12 @@ public class Piece : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		Transform t1 = transform.FindChild("Image");
-		widgetPiece = t1.GetComponent<UIWidget>();
-		Transform t2 = transform.FindChild("Overlay");
-		widgetOverlay = t2.GetComponent<UIWidget>();
-		Transform t3 = transform.FindChild("LabelNumber");
-		widgetLabel = t3.GetComponent<UIWidget>();
+		Transform tImage = transform.FindChild("Image");
+		widgetPiece = tImage.GetComponent<UIWidget>();
+		Transform tOverlay = transform.FindChild("Overlay");
+		widgetOverlay = tOverlay.GetComponent<UIWidget>();
+		Transform tLabelNumber = transform.FindChild("LabelNumber");
+		widgetLabel = tLabelNumber.GetComponent<UIWidget>();
 		
 		widgetLabel.gameObject.SetActive(false);
 		
@@ -69,12 +69,12 @@ public class Piece : MonoBehaviour {
 	
 	public void InitializePiece(PuzzleController p, string sName, Vector3 v3Pos, Texture2D txImage, Rect rectUV, int iWidth, bool isLock)
 	{
-		Transform t1 = transform.FindChild("Image");
-		UITexture txPiece = t1.GetComponent<UITexture>();
+		Transform tImage = transform.FindChild("Image");
+		UITexture txPiece = tImage.GetComponent<UITexture>();
 		ctrlPuzzle = p;
 		name = sName;
-		Transform t3 = transform.FindChild("LabelNumber");
-		UILabel l = t3.GetComponent<UILabel>();
+		Transform tLabelNumber = transform.FindChild("LabelNumber");
+		UILabel l = tLabelNumber.GetComponent<UILabel>();
 		l.text = (int.Parse(name)+1).ToString();
 		
 		v3CorrectPosition = v3Pos;
@@ -87,8 +87,8 @@ public class Piece : MonoBehaviour {
 		isLocked = isLock;
 		OnOffDragging(!isLocked);
 		
-		Transform t4 = transform.FindChild("Overlay");
-		t4.gameObject.SetActive(!isLocked);
+		Transform tOverlay = transform.FindChild("Overlay");
+		tOverlay.gameObject.SetActive(!isLocked);
 	}
 	
 	public void ChangeFlagToShuffling()
@@ -127,7 +127,7 @@ public class Piece : MonoBehaviour {
 	
 	public void RotatePieceTween()
 	{
-		float iAngle = 90.0f;
+		float fAngle = 90.0f;
 		
 		if ( isShuffling == false )
 		{
@@ -136,13 +136,13 @@ public class Piece : MonoBehaviour {
 		else
 		{
 			int iRandomAngle = Random.Range(0,4);
-			iAngle = iAngle * iRandomAngle;
+			fAngle = fAngle * iRandomAngle;
 		}
 		
 		tweenRotation.enabled = true;
 		Vector3 v = transform.localEulerAngles;
 		tweenRotation.from = v;
-		v.z += iAngle;
+		v.z += fAngle;
 		tweenRotation.to = v;
 		tweenRotation.ResetToBeginning();
 		tweenRotation.PlayForward();
