@@ -90,8 +90,7 @@ public class PuzzleController : MonoBehaviour {
 		
 		lblTapToStart.text = dm.LocalStr("TAP TO START");
 		
-		bool b = CalculateNumOfBlocks();
-		if ( b )
+		if ( CalculateNumOfBlocks() )
 		{
 			InitializePuzzle();
 		}
@@ -274,22 +273,22 @@ public class PuzzleController : MonoBehaviour {
 			txCompImg = t.GetComponent<UITexture>();
 		}
 
-		float f2 = (float)w.root.manualHeight / (float)w.root.manualWidth;
+		float fRootAspect = (float)w.root.manualHeight / (float)w.root.manualWidth;
 		// ex>2560 / 1584 = 1.616
-		float f3 = (float)Screen.height / (float)Screen.width;
-		float f4 = f2/f3;
-		int iCenter = (int)(f4 * 130);
+		float fScreenAspect = (float)Screen.height / (float)Screen.width;
+		float f1Px = fRootAspect/fScreenAspect;
+		int iCenter = (int)(f1Px * 130);
 		
 		if ( dm.isIPad ) {
 			iCenter = iCenter/2;
 		}
 		
-		if ( 1.7f < f3 ) {
+		if ( 1.7f < fScreenAspect ) {
 			iCenter = (int)(iCenter*1.5f);
 		}
 		
 		Debug.Log("Screen.height:"+Screen.height.ToString());
-		Debug.Log("i100px:"+iCenter.ToString()+"f1Px:"+f4.ToString());
+		Debug.Log("i100px:"+iCenter.ToString()+"f1Px:"+f1Px.ToString());
 		
 		w.topAnchor.absolute = -(w.root.activeHeight - iCenter - iOrgW);
 		w.bottomAnchor.absolute = iCenter;
@@ -297,9 +296,9 @@ public class PuzzleController : MonoBehaviour {
 		// MiniImage
 		UIWidget w2 = objNGUIMiniImage.GetComponent<UIWidget>();
 
-		int iriyome = (int)(f4 * 166);
+		int iriyome = (int)(f1Px * 166);
 		
-		int iryoutasi = (int)(f4*4);
+		int iryoutasi = (int)(f1Px*4);
 		if ( dm.isIPad ) {
 			iryoutasi = iryoutasi/2;
 			iriyome = -w.topAnchor.absolute - iryoutasi*10;
@@ -409,15 +408,15 @@ public class PuzzleController : MonoBehaviour {
 		int[] beforeArray = new int[listPiece.Count - tblLockPieceNumber.Count];
 		int[] afterArray = new int[listPiece.Count - tblLockPieceNumber.Count];
 
-		int in1 = 0;
+		int iUnlockedCount = 0;
 		for ( int i=0; i<listPiece.Count; i++ ) {
 			if ( tblLockPieceNumber.ContainsKey((i+1).ToString()) ) {
 				continue;
 			}
 			
-			beforeArray[in1] = i;
-			afterArray[in1] = i;
-			in1++;
+			beforeArray[iUnlockedCount] = i;
+			afterArray[iUnlockedCount] = i;
+			iUnlockedCount++;
 		}
 		
 		// 섞기
