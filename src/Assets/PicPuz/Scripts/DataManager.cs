@@ -774,7 +774,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			
 			string[] sLineData = sTextAll.Split ('\n');
 			for (int i = 0; i < sLineData.Length; i++) {
-				Debug.Log("sLineData[" + i.ToString() + "]:" + (string)(sLineData[i]));
+				Debug.Log("sLineData[" + i.ToString() + "]:" + sLineData[i]);
 				string[] sItems = sLineData[i].Split (',');
 				if (sItems.Length == 5) {
 					PuzzleSetInfo objSetInfo = new PuzzleSetInfo(sItems[0] , isJP ? sItems[2] : sItems[1], int.Parse(sItems[3]), int.Parse(sItems[4]));
@@ -921,7 +921,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 			
 			string[] sLineData = sTextAll.Split ('\n');
 			for (int i = 0; i < sLineData.Length; i++) {
-				Debug.Log("sLineData[" + i.ToString() + "]:" + (string)(sLineData[i]));
+				Debug.Log("sLineData[" + i.ToString() + "]:" + sLineData[i]);
 				string[] sItems = sLineData[i].Split (',');
 				if (sItems.Length == 4) {
 					PuzzleInfo objInfo = new PuzzleInfo(sSetID , sItems[0], int.Parse(sItems[1]), int.Parse(sItems[2]), sItems[3]);
@@ -1266,8 +1266,7 @@ public class DataManager : SingletonMonoBehaviour<DataManager>
 	
 	public string PathForSCapture()
 	{
-		string path = CAPTURE_FILENAME;
-		path = string.Format("{0}/{1}", Application.persistentDataPath, CAPTURE_FILENAME);
+		string path = string.Format("{0}/{1}", Application.persistentDataPath, CAPTURE_FILENAME);
 		
 		return path;
 	}
