@@ -104,7 +104,6 @@ public class GameEndGUIController : MonoBehaviour
 
 	public void AnimationEndScore ()
 	{
-		DataManager dm = SingletonMonoBehaviour<DataManager>.Instance;
 		if (!isNoReward) {
 			tweenScaleRewardCapt.gameObject.SetActive (true);
 			tweenScaleRewardCapt.enabled = true;
