@@ -267,7 +267,7 @@ public class SelectPuzzleSetController : MonoBehaviour {
 	{
         dm.sSetID = info.id;
         dm.iPuzzleFileVersion = info.puzzleInfoFileVersion;
-		dm.CallConnectPuzzleInfoFile(new System.Action(objPuzzleThumbAllocator.AllocateThumbs), new System.Action(EndLoadingDetailData));
+		dm.CallConnectPuzzleInfoFile(objPuzzleThumbAllocator.AllocateThumbs, EndLoadingDetailData);
 
 		lblNGUIDetailPackName.text = info.packName;
 	}
