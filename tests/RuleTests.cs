@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The rules the jobs rest on (issue 7): their edges and error paths, through the game's own classes.
+// The rules the game rests on: their edges and error paths, through the game's own classes.
 public class RuleTests
 {
 	// A DataManager made as the engine makes it, its config loaded.

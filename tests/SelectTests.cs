@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The title and select screens, and the jobs that run everywhere, as a user reaches them through the host.
+// The title and select screens, and what runs on every screen, as a user reaches them through the host.
 public class SelectTests
 {
 	// A (re)start from the title into the set list; returns the data folder.
